@@ -1,4 +1,4 @@
-using telridor.Common;
+using m039.Common;
 using UnityEngine;
 
 namespace RalraNix

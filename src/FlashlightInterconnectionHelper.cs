@@ -1,5 +1,5 @@
 using System.Collections;
-using telridor.Common;
+using m039.Common;
 using UnityEngine;
 
 namespace RalraNix
