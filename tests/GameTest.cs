@@ -17,14 +17,14 @@ namespace RalraNix.Tests
     {
         private readonly TextWriter _console = Console.Out;
         private readonly StringWriter _output = new StringWriter();
-        protected readonly Game Game = new Game();
+        protected readonly Game Host = new Game();
 
         protected GameTest()
         {
             PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "ralranix-tests", "prefs.txt");
             PlayerPrefs.DeleteAll();
             Console.SetOut(_output);
-            Game.Boot(1);
+            Host.Boot(1);
         }
 
         public void Dispose() => Console.SetOut(_console);
@@ -43,7 +43,7 @@ namespace RalraNix.Tests
 
         protected void Run(params string[] commands)
         {
-            foreach (var command in commands) Assert.True(Game.Execute(command), command);
+            foreach (var command in commands) Assert.True(Host.Execute(command), command);
         }
 
         protected static GameObject Find(string name) => GameObject.Find(name);
@@ -53,11 +53,13 @@ namespace RalraNix.Tests
         /// </summary>
         protected void ToBoard() => Run("click Play", "wait 7");
 
-        protected static string At(int slot) => Game.CardAt(slot).Data.name;
+        protected static CardEntity Card(int slot) => Game.CardAt(slot);
+
+        protected static string At(int slot) => Card(slot).Data.name;
 
         protected static int Slot(string card, int skip = 0) => Enumerable.Range(0, 16).Where(s => At(s) == card).ElementAt(skip);
 
-        protected static bool IsOpen(int slot) => Game.CardAt(slot).transform.rotation.eulerAngles.y > 90;
+        protected static bool IsOpen(int slot) => Card(slot).transform.rotation.eulerAngles.y > 90;
 
         /// <summary>
         /// Picks two slots and lets the pair resolve and close.

@@ -79,5 +79,71 @@ namespace RalraNix.Tests
             Assert.Null(Find("MusicSliderHandleBackground"));
             Assert.Equal("ToggleBackgroundHighlighted", Background("SoundToggle"));
         }
+    
+        private static (float volume, bool mute) Bus(string name)
+        {
+            var bus = FMODUnity.RuntimeManager.GetBus("Bus:/" + name);
+            bus.getVolume(out var volume);
+            bus.getMute(out var mute);
+            return (volume, mute);
+        }
+
+        [Fact]
+        public void SoundAndMusicSettingsSetTheBusesAndOutliveARestart()
+        {
+            Assert.Equal((1.5f, false), Bus("Sounds"));
+            Run("click Settings", "toggle SoundToggle", "slide MusicSlider 0.3", "wait 0.5");
+            Assert.Equal((1.5f, true), Bus("Sounds"));
+            Assert.Equal(0.6f, Bus("Music").volume, 4);
+            Assert.Equal(1, PlayerPrefs.GetInt("SoundsMute"));
+            Assert.Equal(0.3f, PlayerPrefs.GetFloat("MusicVolume"));
+            Assert.Null(Find("SoundSliderKnobHighlighted"));
+            Assert.Equal(1, Find("MusicSliderKnobHighlighted").GetComponent<Image>().color.a);
+
+            Host.Boot();
+            Assert.Equal((1.5f, true), Bus("Sounds"));
+            Assert.Equal(0.6f, Bus("Music").volume, 4);
+            Run("click Settings");
+            Assert.False(Find("SoundToggle").GetComponent<Toggle>().isOn);
+            Assert.Equal(0.3f, Find("MusicSlider").GetComponent<Slider>().value);
+        }
+
+        [Fact]
+        public void LanguageArrowsCycleTheLocalesAndTheTitlesFollow()
+        {
+            Run("click Settings", "click NextLanguage");
+            Assert.Equal("ru", LocalizationSettings.SelectedLocale.Code);
+            Assert.Equal("Настройки", Title);
+            Run("click Back");
+            Assert.NotNull(Find("RussianTitle"));
+            Assert.Null(Find("EnglishTitle"));
+
+            Run("click Settings", "click PreviousLanguage", "click Back");
+            Assert.Equal("en", LocalizationSettings.SelectedLocale.Code);
+            Assert.NotNull(Find("EnglishTitle"));
+        }
+
+        [Fact]
+        public void PlaySlidesTheMenuAwayPansTheCameraAndLoadsTheBoard()
+        {
+            Run("wait 1", "click Play");
+            Assert.Null(Find("BackgroundMusic"));
+            Run("wait 2.1");
+            Assert.Equal(1080, Find("MenuGroup").GetComponent<RectTransform>().anchoredPosition.y);
+            var rays = Find("<< Rays Container >>").transform.rotation.eulerAngles.z;
+            Run("wait 1");
+            Assert.Equal(rays, Find("<< Rays Container >>").transform.rotation.eulerAngles.z);
+            Assert.True(Camera.main.transform.position.y < -5);
+            Run("wait 1.5");
+            Assert.Equal(Consts.FirstLevelSceneName, Engine.SceneName);
+        }
+
+        [Fact]
+        public void QuitLeavesTheGame()
+        {
+            Run("click Quit");
+            Assert.True(Host.Ended);
+            Assert.Contains("quit", Output());
+        }
     }
 }
