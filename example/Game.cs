@@ -104,7 +104,7 @@ namespace RalraNix.Example
         private bool Control<T>(string name, Action<T> act)
         {
             var controls = GameObject.Find(name ?? "")?.GetComponents<T>() ?? new T[0];
-            if (controls.Length == 0) return Say($"nothing to {typeof(T).Name.Replace("Pointer", "").Replace("Handler", "").ToLowerInvariant()} named {name}");
+            if (controls.Length == 0) return Say("no such control here: " + name);
             foreach (var control in controls) act(control);
             Wait(FrameStep);
             return true;

@@ -7,9 +7,6 @@ namespace UnityEngine
 {
     public struct AnimatorStateInfo
     {
-        internal string name;
-
-        public bool IsName(string stateName) => name == stateName;
     }
 
     public class StateMachineBehaviour : ScriptableObject
@@ -45,19 +42,17 @@ namespace UnityEngine
 
         public void Play(string stateName) => Enter(states.Find(s => s.name == stateName));
 
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { name = _current?.name };
-
         private void Enter(AnimatorState state)
         {
             if (_current != null)
             {
-                _current.behaviours.ForEach(b => b.OnStateExit(this, GetCurrentAnimatorStateInfo(0), 0));
+                _current.behaviours.ForEach(b => b.OnStateExit(this, default, 0));
             }
 
             _current = state;
             _time = 0;
             if (state == null) return;
-            state.behaviours.ForEach(b => b.OnStateEnter(this, GetCurrentAnimatorStateInfo(0), 0));
+            state.behaviours.ForEach(b => b.OnStateEnter(this, default, 0));
             Apply(0);
         }
 

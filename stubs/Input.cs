@@ -4,19 +4,13 @@ namespace UnityEngine.InputSystem
 {
     public class ButtonControl
     {
-        public bool isPressed { get; private set; }
-
         public bool wasPressedThisFrame { get; private set; }
 
         public bool wasReleasedThisFrame { get; private set; }
 
-        public void Press() => isPressed = wasPressedThisFrame = true;
+        public void Press() => wasPressedThisFrame = true;
 
-        public void Release()
-        {
-            isPressed = false;
-            wasReleasedThisFrame = true;
-        }
+        public void Release() => wasReleasedThisFrame = true;
 
         internal void EndFrame() => wasPressedThisFrame = wasReleasedThisFrame = false;
     }

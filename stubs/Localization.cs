@@ -61,14 +61,11 @@ namespace UnityEngine.Localization.Settings
     /// </summary>
     public class InitializationHandle : IEnumerator
     {
-        public bool IsDone { get; private set; }
-
         public object Current => null;
 
         public bool MoveNext()
         {
             LocalizationSettings.Initialize();
-            IsDone = true;
             return false;
         }
 

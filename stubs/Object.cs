@@ -28,8 +28,6 @@ namespace UnityEngine
 
         public override int GetHashCode() => base.GetHashCode();
 
-        public override string ToString() => name;
-
         /// <summary>
         /// An independent copy of a GameObject or component with its children; it is awakened at once.
         /// </summary>
