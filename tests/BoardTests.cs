@@ -26,6 +26,8 @@ namespace RalraNix.Tests
             Assert.False(GameController.Instance.IsShuffling);
             Assert.Equal(Deal.OrderBy(n => n), Enumerable.Range(0, 16).Select(At).OrderBy(n => n));
             Assert.Equal(16, Enumerable.Range(0, 16).Select(s => Card(s)).Distinct().Count());
+            Assert.Equal(new[] { "Guillotine", "Shovel", "FlashlightMachine", "Well" }, Enumerable.Range(0, 4).Select(At));
+            Assert.Equal(new[] { "WaterCanEmpty", "BigStoneWithCrack", "Seed", "Chisel" }, Enumerable.Range(10, 4).Select(At));
             var sounds = Output();
             Assert.Equal(16, Count(sounds, "sound: event:/ShuffleCard"));
             Assert.DoesNotContain("sound: event:/OpenCard", sounds);
@@ -45,7 +47,7 @@ namespace RalraNix.Tests
             Run($"pick {guillotine}", "wait 0.1");
             var shadow = Card(guillotine).transform.Find("Shadow");
             Assert.InRange(shadow.localScale.x, 0, 0.99f);
-            Run("wait 0.4", $"pick {well}", "wait 0.4");
+            Run("wait 0.4", $"pick {well}", $"pick {lemon}", "wait 0.4");
             Assert.True(IsOpen(guillotine) && IsOpen(well));
             Assert.Equal(1, shadow.localScale.x, 3);
 
@@ -82,9 +84,9 @@ namespace RalraNix.Tests
             ToBoard();
             var shovel = Slot("Shovel");
             var grass = Enumerable.Range(0, 3).Select(i => Slot("GroundWithGrass", i)).ToArray();
-            Pair(shovel, grass[0]);
+            Pair(grass[0], shovel);
             Assert.Equal(("ShovelDirty", "Ground"), (At(shovel), At(grass[0])));
-            Pair(grass[1], shovel);
+            Pair(shovel, grass[1]);
             Assert.Equal(("ShovelDirty", "Ground"), (At(shovel), At(grass[1])));
             Pair(shovel, grass[2], 9);
             Assert.Equal(("ShovelDirty", "Coin"), (At(shovel), At(grass[2])));
@@ -146,6 +148,8 @@ namespace RalraNix.Tests
             Assert.Equal(("Shovel", "Empty"), (At(stone), At(shovel)));
             Pair(shovel, well);
             Assert.Equal(("Empty", "Well"), (At(shovel), At(well)));
+            Pair(stone, shovel);
+            Assert.Equal(("Empty", "Shovel"), (At(stone), At(shovel)));
         }
 
         [Fact]

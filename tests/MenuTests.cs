@@ -92,7 +92,9 @@ namespace RalraNix.Tests
         public void SoundAndMusicSettingsSetTheBusesAndOutliveARestart()
         {
             Assert.Equal((1.5f, false), Bus("Sounds"));
-            Run("click Settings", "toggle SoundToggle", "slide MusicSlider 0.3", "wait 0.5");
+            Run("click Settings", "toggle SoundToggle");
+            Assert.InRange(Find("SoundSliderKnobHighlighted").GetComponent<Image>().color.a, 0.01f, 0.99f);
+            Run("slide MusicSlider 0.3", "wait 0.5");
             Assert.Equal((1.5f, true), Bus("Sounds"));
             Assert.Equal(0.6f, Bus("Music").volume, 4);
             Assert.Equal(1, PlayerPrefs.GetInt("SoundsMute"));
