@@ -113,10 +113,10 @@ namespace RalraNix.Example
         private bool Slide(string name, float value) =>
             Control<Slider>(name, slider =>
             {
-                var handlers = slider.gameObject;
-                foreach (var handler in handlers.GetComponents<IPointerDownHandler>()) handler.OnPointerDown(new PointerEventData());
+                var gameObject = slider.gameObject;
+                foreach (var handler in gameObject.GetComponents<IPointerDownHandler>()) handler.OnPointerDown(new PointerEventData());
                 slider.value = value;
-                foreach (var handler in handlers.GetComponents<IPointerUpHandler>()) handler.OnPointerUp(new PointerEventData());
+                foreach (var handler in gameObject.GetComponents<IPointerUpHandler>()) handler.OnPointerUp(new PointerEventData());
             });
 
         private static BoardEntity Board => Engine.SceneName == Consts.FirstLevelSceneName ? UnityEngine.Object.FindObjectOfType<BoardEntity>() : null;
