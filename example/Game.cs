@@ -185,8 +185,9 @@ namespace RalraNix.Example
 
             foreach (var bus in new[] { "Sounds", "Music" })
             {
-                RuntimeManager.GetBus("Bus:/" + bus).getVolume(out var volume);
-                RuntimeManager.GetBus("Bus:/" + bus).getMute(out var mute);
+                var handle = RuntimeManager.GetBus("Bus:/" + bus);
+                handle.getVolume(out var volume);
+                handle.getMute(out var mute);
                 Console.Write($"bus {bus}: volume {volume:0.00}{(mute ? " muted" : "")}   ");
             }
 

@@ -32,8 +32,7 @@ namespace UnityEngine
         /// </summary>
         public static void Reset()
         {
-            objects.Where(o => o.transform.parent is null).ToList().ForEach(DestroyNow);
-            coroutines.Clear();
+            DestroyScene();
             destroyAtEndOfFrame.Clear();
             scenes.Clear();
             sceneToLoad = SceneName = null;
@@ -59,8 +58,7 @@ namespace UnityEngine
         public static void Load(string name)
         {
             if (!scenes.TryGetValue(name, out var compose)) throw new ArgumentException("Scene not in the build: " + name);
-            objects.Where(o => o.transform.parent is null).ToList().ForEach(DestroyNow);
-            coroutines.Clear();
+            DestroyScene();
             SceneName = name;
             composing = true;
             try
@@ -127,6 +125,12 @@ namespace UnityEngine
 
             Mouse.current.EndFrame();
             Keyboard.current.EndFrame();
+        }
+
+        private static void DestroyScene()
+        {
+            objects.Where(o => o.transform.parent is null).ToList().ForEach(DestroyNow);
+            coroutines.Clear();
         }
 
         internal static void LoadAtEndOfFrame(string name) => sceneToLoad = name;
