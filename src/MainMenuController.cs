@@ -203,6 +203,9 @@ namespace RalraNix
         /// </summary>
         void OnPlayClicked()
         {
+            // Play starts the transition once; a click while it runs would start a second one.
+            _MainPlayButton.Button.onClick.RemoveListener(OnPlayClicked);
+
             if (Application.isPlaying)
             {
                 // Removes the menu music object before the scene switch; only done in play mode.

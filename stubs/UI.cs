@@ -24,6 +24,8 @@ namespace UnityEngine.Events
 
         public void AddListener(Action call) => _listeners.Add(call);
 
+        public void RemoveListener(Action call) => _listeners.Remove(call);
+
         public void Invoke()
         {
             foreach (var listener in _listeners.ToArray()) listener();
