@@ -4,14 +4,6 @@ using UnityEngine;
 
 namespace RalraNix
 {
-public static class Config
-{
-	/// <summary>
-	/// A compile-time constant, so checks against it are fixed when compiled.
-	/// </summary>
-	public const bool ShowQuitButton = true;
-}
-
 public interface IGameController
 {
     int DiggedGround  { get; set; }
