@@ -32,7 +32,7 @@ namespace RalraNix
         public delegate void OnStateChangedDelegate(CardEntity self, bool closed);
         public OnStateChangedDelegate OnStateChanged;
 
-        private bool _selected, _InTrasition;
+        private bool _selected, _inTransition;
         private bool _closed = true;
         private CardData _data;
 
@@ -96,7 +96,7 @@ namespace RalraNix
             var mousePosition = (Vector2)Camera.main.ScreenToWorldPoint(Mouse.current.position.ReadValue());
             var hit = Physics2D.Raycast(mousePosition, Vector2.zero);
 
-            if (hit.collider != null && !_InTrasition && _closed && !BlockInput)
+            if (hit.collider != null && !_inTransition && _closed && !BlockInput)
             {
                 SetSelected(hit.transform == transform);
             }
@@ -117,19 +117,19 @@ namespace RalraNix
         /// </summary>
         public void Open()
         {
-            if (_closed && !_InTrasition)
+            if (_closed && !_inTransition)
             {
                 _Animator.Play(AnimatorStateOpen);
-                _InTrasition = true;
+                _inTransition = true;
             }
         }
 
         public void Close()
         {
-            if (!_closed && !_InTrasition)
+            if (!_closed && !_inTransition)
             {
                 _Animator.Play(AnimatorStateClose);
-                _InTrasition = true;
+                _inTransition = true;
             }
         }
 
@@ -219,7 +219,7 @@ namespace RalraNix
             var newState = type == CardOpenCloseSMB.Type.Close;
             _closed = newState;
 
-            _InTrasition = false;
+            _inTransition = false;
 
             if (OnStateChanged != null && previousState != newState)
             {

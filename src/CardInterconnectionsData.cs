@@ -24,9 +24,9 @@ namespace RalraNix
             {
                 // The first helper in the array that returns non-null wins, so the order of
                 // entries matters.
-                foreach (var interconnectionCreator in _InterconnectionHelpers)
+                foreach (var interconnectionHelper in _InterconnectionHelpers)
                 {
-                    var interconnection = interconnectionCreator.ChooseInterconnection(gameController, firstCard, secondCard);
+                    var interconnection = interconnectionHelper.ChooseInterconnection(gameController, firstCard, secondCard);
                     if (interconnection != null) 
                         return interconnection;
                 }

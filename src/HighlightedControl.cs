@@ -153,15 +153,15 @@ public class HighlightedControl : MonoBehaviour,
 	    if (_isPointerEntered && !GlobalState.Instance.IsLocked
 	        || _isPointerDown && StayHighlightedOnPointerDown)
 	    {
-		    SetHighlighed(true);
+		    SetHighlighted(true);
 	    }
 	    else
 	    {
-		    SetHighlighed(false);
+		    SetHighlighted(false);
 	    }
     }
     
-    private void SetHighlighed(bool highlighted)
+    private void SetHighlighted(bool highlighted)
     {
         if (_highlighted == highlighted)
         {

@@ -29,7 +29,7 @@ namespace RalraNix
         {
             base.Awake();
             _Parameters.handleBackgorund.gameObject.SetActive(false);
-            _Parameters.highlightedControl.onHighlightChanged += OnHighlighChanged;
+            _Parameters.highlightedControl.onHighlightChanged += OnHighlightChanged;
             // Keeps the highlight while dragging even if the pointer leaves the slider.
             _Parameters.highlightedControl.StayHighlightedOnPointerDown = true;
             _highlightedImages = new Image[]
@@ -45,7 +45,7 @@ namespace RalraNix
             SetHighlightedMode(_highlightedMode, true);
         }
 
-        void OnHighlighChanged(bool highlight)
+        void OnHighlightChanged(bool highlight)
         {
             _Parameters.handleBackgorund.gameObject.SetActive(highlight);
         }
