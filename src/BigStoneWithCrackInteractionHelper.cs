@@ -39,11 +39,11 @@ namespace RalraNix
         {
             gameController.PlayCoincidenceSound();
             yield return bigStoneWithCrackCard.CrossfadeAnimation(_BigStoneWithCrack.sprite, _BigStoneInHalves,
-                1.2f, EasingFunction.Ease.Linear, EasingFunction.Ease.Linear);
-            yield return new WaitForSeconds(0.8f);
+                GameController.CardAnimationDuration, EasingFunction.Ease.Linear, EasingFunction.Ease.Linear);
+            yield return new WaitForSeconds(GameController.CardAfterRevealDelay);
             yield return bigStoneWithCrackCard.CrossfadeAnimation(_BigStoneInHalves, _Save.sprite,
-                1.2f, EasingFunction.Ease.Linear, EasingFunction.Ease.Linear);
-            yield return new WaitForSeconds(0.8f);
+                GameController.CardAnimationDuration, EasingFunction.Ease.Linear, EasingFunction.Ease.Linear);
+            yield return new WaitForSeconds(GameController.CardAfterRevealDelay);
             // The data is set after the crossfade so the card keeps its old identity while it
             // animates.
             bigStoneWithCrackCard.SetData(_Save);

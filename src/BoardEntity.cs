@@ -40,8 +40,8 @@ namespace RalraNix
         public Vector3 CalcCardPosition(int column, int row)
         {
             var position = transform.position;
-            var width = 4 * _CardSize + Mathf.Max(Columns - 1, 0) * _HorizontalSpacing;
-            var height = 4 * _CardSize + Mathf.Max(Rows - 1, 0) * _VerticalSpacing;
+            var width = Columns * _CardSize + Mathf.Max(Columns - 1, 0) * _HorizontalSpacing;
+            var height = Rows * _CardSize + Mathf.Max(Rows - 1, 0) * _VerticalSpacing;
             // Offsets from the board transform so the grid is centred on it. The y axis is negated
             // so row 0 is at the top.
             var transformCenter = position - ((new Vector3(width, -height, 0) / 2.0f) - (new Vector3(_CardSize, -_CardSize, 0) / 2.0f));
@@ -57,7 +57,7 @@ namespace RalraNix
             for (var i = 0; i < Columns * Rows; i++)
             {
                 var (x, y) = GetCardCoordinates(i);
-                Gizmos.DrawWireCube(CalcCardPosition(x, y), new Vector3(1.2f, 1.2f));
+                Gizmos.DrawWireCube(CalcCardPosition(x, y), new Vector3(CardReferenceSize, CardReferenceSize));
             }
         }
     }

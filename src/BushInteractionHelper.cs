@@ -38,11 +38,11 @@ namespace RalraNix
             gameController.PlayCoincidenceSound();
             // Replace, not crossfade, so the wrench appears over the bush sprite.
             yield return bushCard.ReplaceAnimation(_Bush.sprite, _BushWithWrench,
-                1.2f, EasingFunction.Ease.Linear);
-            yield return new WaitForSeconds(0.8f);
+                GameController.CardAnimationDuration, EasingFunction.Ease.Linear);
+            yield return new WaitForSeconds(GameController.CardAfterRevealDelay);
             yield return bushCard.CrossfadeAnimation(_BushWithWrench, _Wrench.sprite,
-                1.2f, EasingFunction.Ease.Linear, EasingFunction.Ease.Linear);
-            yield return new WaitForSeconds(0.8f);
+                GameController.CardAnimationDuration, EasingFunction.Ease.Linear, EasingFunction.Ease.Linear);
+            yield return new WaitForSeconds(GameController.CardAfterRevealDelay);
             bushCard.SetData(_Wrench);
         }
     }

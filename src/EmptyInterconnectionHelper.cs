@@ -53,11 +53,11 @@ namespace RalraNix
             // Sprites are read before SetData, so each card fades to the other's current picture.
             var firstCoroutine =
                 gameController.StartCoroutine(movableCard.CrossfadeAnimation(movableCard.Data.sprite, 
-                    emptyCard.Data.sprite, 1.2f, EasingFunction.Ease.Linear, EasingFunction.Ease.Linear));
+                    emptyCard.Data.sprite, GameController.CardAnimationDuration, EasingFunction.Ease.Linear, EasingFunction.Ease.Linear));
             
             var secondCoroutine =
                 gameController.StartCoroutine(emptyCard.CrossfadeAnimation(emptyCard.Data.sprite, 
-                    movableCard.Data.sprite, 1.2f, EasingFunction.Ease.Linear, EasingFunction.Ease.Linear));
+                    movableCard.Data.sprite, GameController.CardAnimationDuration, EasingFunction.Ease.Linear, EasingFunction.Ease.Linear));
             
             // Waiting on both handles makes sure both animations finish before the data swap.
             yield return firstCoroutine;
@@ -67,7 +67,7 @@ namespace RalraNix
             // empty.
             emptyCard.SetData(movableCard.Data);
             movableCard.SetData(_Empty);
-            yield return new WaitForSeconds(0.8f);
+            yield return new WaitForSeconds(GameController.CardAfterRevealDelay);
         }
     }
 }

@@ -40,20 +40,20 @@ namespace RalraNix
             gameController.PlayCoincidenceSound();
             // The coin fades out first, then the machine shows the flashlight, one after the
             // other.
-            yield return coinCard.CrossfadeAnimation(_Coin.sprite, _Empty.sprite, 1.2f,
+            yield return coinCard.CrossfadeAnimation(_Coin.sprite, _Empty.sprite, GameController.CardAnimationDuration,
                 EasingFunction.Ease.Linear, EasingFunction.Ease.Linear);
             yield return flashlightMachineCard.ReplaceAnimation(_FlashlightMachine.sprite,
-                _FlashlightMachineWithFlashlight, 1.2f, EasingFunction.Ease.Linear);
-            yield return new WaitForSeconds(0.8f);
+                _FlashlightMachineWithFlashlight, GameController.CardAnimationDuration, EasingFunction.Ease.Linear);
+            yield return new WaitForSeconds(GameController.CardAfterRevealDelay);
             
             // Both run at once: the flashlight fades in where the coin was while the machine
             // returns to its idle sprite.
             var firstCoroutine = gameController.StartCoroutine(coinCard.CrossfadeAnimation(_Empty.sprite,
-                _Flashlight.sprite, 1.2f, EasingFunction.Ease.Linear, EasingFunction.Ease.Linear));
-            var secondCoroutine = gameController.StartCoroutine(flashlightMachineCard.ReplaceAnimation(_FlashlightMachineWithFlashlight, _FlashlightMachine.sprite, 1.2f, EasingFunction.Ease.Linear));
+                _Flashlight.sprite, GameController.CardAnimationDuration, EasingFunction.Ease.Linear, EasingFunction.Ease.Linear));
+            var secondCoroutine = gameController.StartCoroutine(flashlightMachineCard.ReplaceAnimation(_FlashlightMachineWithFlashlight, _FlashlightMachine.sprite, GameController.CardAnimationDuration, EasingFunction.Ease.Linear));
             yield return firstCoroutine;
             yield return secondCoroutine;
-            yield return new WaitForSeconds(0.8f);
+            yield return new WaitForSeconds(GameController.CardAfterRevealDelay);
             coinCard.SetData(_Flashlight);
             // The machine keeps its data, so it can be used again with another coin.
             flashlightMachineCard.SetData(_FlashlightMachine);

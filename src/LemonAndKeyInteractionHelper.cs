@@ -38,20 +38,20 @@ namespace RalraNix
         {
             gameController.PlayCoincidenceSound();
             var firstCoroutine = gameController.StartCoroutine(guillotineCard.ReplaceAnimation(_Guillotine.sprite,
-                _GuillotinePulledDown, 1.2f, EasingFunction.Ease.Linear));
+                _GuillotinePulledDown, GameController.CardAnimationDuration, EasingFunction.Ease.Linear));
             // NumberOfKeys is read here and again below, and both reads must agree. Nothing in
             // between changes it.
             var secondCoroutine = gameController.StartCoroutine(lemonCard.CrossfadeAnimation(
                 _Lemon.sprite, gameController.NumberOfKeys <= 0 ? _LemonWithKey : _LemonInHalvesNoKey,
-                1.2f, EasingFunction.Ease.Linear, EasingFunction.Ease.Linear));
+                GameController.CardAnimationDuration, EasingFunction.Ease.Linear, EasingFunction.Ease.Linear));
             yield return firstCoroutine;
             yield return secondCoroutine;
-            yield return new WaitForSeconds(0.8f);
+            yield return new WaitForSeconds(GameController.CardAfterRevealDelay);
             // Only when the player has no key yet; 0 or below counts as none.
             if (gameController.NumberOfKeys <= 0)
             {
                 yield return lemonCard.CrossfadeAnimation(_LemonWithKey, _Key.sprite,
-                    1.2f, EasingFunction.Ease.Linear, EasingFunction.Ease.Linear);
+                    GameController.CardAnimationDuration, EasingFunction.Ease.Linear, EasingFunction.Ease.Linear);
                 // The key count is set to 1, not incremented, so there is never more than one.
                 gameController.NumberOfKeys = 1;
                 lemonCard.SetData(_Key);
@@ -59,14 +59,14 @@ namespace RalraNix
             else
             {
                 yield return lemonCard.CrossfadeAnimation(_LemonInHalvesNoKey, _Empty.sprite,
-                    1.2f, EasingFunction.Ease.Linear, EasingFunction.Ease.Linear);
+                    GameController.CardAnimationDuration, EasingFunction.Ease.Linear, EasingFunction.Ease.Linear);
                 lemonCard.SetData(_Empty);
             }
-            yield return new WaitForSeconds(0.8f);
+            yield return new WaitForSeconds(GameController.CardAfterRevealDelay);
             // The guillotine returns to its normal sprite, so it can be used again.
             yield return guillotineCard.ReplaceAnimation(_GuillotinePulledDown,
-                _Guillotine.sprite, 1.2f, EasingFunction.Ease.Linear);
-            yield return new WaitForSeconds(0.8f);
+                _Guillotine.sprite, GameController.CardAnimationDuration, EasingFunction.Ease.Linear);
+            yield return new WaitForSeconds(GameController.CardAfterRevealDelay);
         }
     }
 }

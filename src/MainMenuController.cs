@@ -86,7 +86,7 @@ namespace RalraNix
                 _MainQuitButton.Button.onClick.AddListener(OnQuitClicked);
                 _CategoryBackButton.Button.onClick.AddListener(OnBackClicked);
 
-                _MainQuitButton.gameObject.SetActive(true);
+                _MainQuitButton.gameObject.SetActive(Config.ShowQuitButton);
             }
             catch (System.NullReferenceException) { }
 
@@ -230,7 +230,7 @@ namespace RalraNix
 
             yield return DoCameraTransition();
 
-            SceneManager.LoadScene("GameField");
+            SceneManager.LoadScene(Consts.FirstLevelSceneName);
         }
 
         /// <summary>

@@ -30,11 +30,11 @@ namespace RalraNix
         {
             gameController.PlayCoincidenceSound();
             yield return mediumStoneCard.CrossfadeAnimation(_MediumStone.sprite, _MediumStoneInHalves,
-                1.2f, EasingFunction.Ease.Linear, EasingFunction.Ease.Linear);
-            yield return new WaitForSeconds(0.8f);
+                GameController.CardAnimationDuration, EasingFunction.Ease.Linear, EasingFunction.Ease.Linear);
+            yield return new WaitForSeconds(GameController.CardAfterRevealDelay);
             yield return mediumStoneCard.CrossfadeAnimation(_MediumStoneInHalves, _Empty.sprite,
-                1.2f, EasingFunction.Ease.Linear, EasingFunction.Ease.Linear);
-            yield return new WaitForSeconds(0.8f);
+                GameController.CardAnimationDuration, EasingFunction.Ease.Linear, EasingFunction.Ease.Linear);
+            yield return new WaitForSeconds(GameController.CardAfterRevealDelay);
             mediumStoneCard.SetData(_Empty);
         }
     }

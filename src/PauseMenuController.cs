@@ -63,7 +63,7 @@ public class PauseMenuController : SingletonMonoBehaviour<PauseMenuController>
 
 	private void Init()
 	{
-		_QuitButton.gameObject.SetActive(true);
+		_QuitButton.gameObject.SetActive(Config.ShowQuitButton);
 		_QuitButton.Button.onClick.AddListener(OnQuitClicked);
 		_BackButton.Button.onClick.AddListener(OnBackClicked);
 		_ReturnToMainMenuButton.Button.onClick.AddListener(OnReturnToMainMenuClicked);

@@ -36,19 +36,19 @@ namespace RalraNix
         {
             gameController.PlayCoincidenceSound();
             var firstCoroutine = gameController.StartCoroutine(keyCard.CrossfadeAnimation(
-                _Key.sprite, _Empty.sprite, 1.2f, EasingFunction.Ease.Linear, EasingFunction.Ease.Linear));
+                _Key.sprite, _Empty.sprite, GameController.CardAnimationDuration, EasingFunction.Ease.Linear, EasingFunction.Ease.Linear));
             var secondCoroutine = gameController.StartCoroutine(saveCard.ReplaceAnimation(_Save.sprite,
-                _SaveWithKey, 1.2f, EasingFunction.Ease.Linear));
+                _SaveWithKey, GameController.CardAnimationDuration, EasingFunction.Ease.Linear));
             // The key fading out and the key going into the safe run together: 1.2 seconds.
             yield return firstCoroutine;
             yield return secondCoroutine;
-            yield return new WaitForSeconds(0.8f);
+            yield return new WaitForSeconds(GameController.CardAfterRevealDelay);
             yield return saveCard.ReplaceAnimation(_SaveWithKey, _SaveWithFig,
-                1.2f, EasingFunction.Ease.Linear);
-            yield return new WaitForSeconds(0.8f);
-            yield return saveCard.CrossfadeAnimation(_SaveWithFig, _Fig.sprite, 1.2f,
+                GameController.CardAnimationDuration, EasingFunction.Ease.Linear);
+            yield return new WaitForSeconds(GameController.CardAfterRevealDelay);
+            yield return saveCard.CrossfadeAnimation(_SaveWithFig, _Fig.sprite, GameController.CardAnimationDuration,
                 EasingFunction.Ease.Linear, EasingFunction.Ease.Linear);
-            yield return new WaitForSeconds(0.8f);
+            yield return new WaitForSeconds(GameController.CardAfterRevealDelay);
             // Data changes come only after every animation, just before the fig notification.
             saveCard.SetData(_Fig);
             keyCard.SetData(_Empty);

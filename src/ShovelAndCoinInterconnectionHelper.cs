@@ -58,20 +58,20 @@ namespace RalraNix
             // These calls pass only the duration, so the easing arguments keep their default
             // values.
             yield return groundWithGrassCard.CrossfadeAnimation(
-                groundWithGrassCard.Data.sprite, _CoinInGround, 1.2f);
+                groundWithGrassCard.Data.sprite, _CoinInGround, GameController.CardAnimationDuration);
             
-            yield return new WaitForSeconds(0.8f);
+            yield return new WaitForSeconds(GameController.CardAfterRevealDelay);
 
             yield return groundWithGrassCard.CrossfadeAnimation(
-                _CoinInGround, _Coin.sprite, 1.2f);
+                _CoinInGround, _Coin.sprite, GameController.CardAnimationDuration);
 
-            yield return new WaitForSeconds(0.8f);
+            yield return new WaitForSeconds(GameController.CardAfterRevealDelay);
             
             // A shovel that is already dirty skips its animation; otherwise it gets dirty here.
             if (!IsDirtyShovel(shovelCard.Data))
             {
-                yield return shovelCard.ReplaceAnimation(ShovelClean.sprite, ShovelDirty.sprite, 1.2f);
-                yield return new WaitForSeconds(0.8f);
+                yield return shovelCard.ReplaceAnimation(ShovelClean.sprite, ShovelDirty.sprite, GameController.CardAnimationDuration);
+                yield return new WaitForSeconds(GameController.CardAfterRevealDelay);
             }
             
             // The ground becomes the coin, not bare ground, in this case.

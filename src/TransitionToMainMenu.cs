@@ -37,7 +37,7 @@ public class TransitionToMainMenu : SingletonMonoBehaviour<TransitionToMainMenu>
 		// Time is resumed before loading because timeScale persists across scenes; a transition
 		// started from the pause menu would otherwise leave the main menu frozen.
 		SingletonMonoBehaviour<PauseMenuController>.Instance.ResumeTime();
-		SceneManager.LoadScene("MainMenu");
+		SceneManager.LoadScene(Consts.MainMenuSceneName);
 		InTransition = false;
 	}
 
