@@ -215,7 +215,7 @@ namespace RalraNix
 
         private void PlayShuffleSound()
         {
-            FMODUnity.RuntimeManager.PlayOneShot(_ShuffleCardEvent);
+            RuntimeManager.PlayOneShot(_ShuffleCardEvent);
         }
 
         private void PlayCloseCardSound()
@@ -230,7 +230,7 @@ namespace RalraNix
 
         public void PlayCoincidenceSound()
         {
-            FMODUnity.RuntimeManager.PlayOneShot(_CoincidenceEvent);
+            RuntimeManager.PlayOneShot(_CoincidenceEvent);
         }
 
         private void StartPlayingMusic()
@@ -292,15 +292,14 @@ namespace RalraNix
 
         private IEnumerator OnCardsPicked(CardEntity firstCard, CardEntity secondCard)
         {
-            // Binds the match to both e and interconnection. A null result means the pair has no
-            // rule and takes the wrong-pick path.
-            if (_CardInterconnectionsData.ChooseInterconnection(this, firstCard, secondCard) is var e and { } interconnection)
+            // A null result means the pair has no rule and takes the wrong-pick path.
+            if (_CardInterconnectionsData.ChooseInterconnection(this, firstCard, secondCard) is { } interconnection)
             {
                 // A rule that supplies its own coroutine replaces all built-in transform and
                 // replace handling. Both cards are still closed afterwards.
-                if (e.outputCoroutine is not null)
+                if (interconnection.outputCoroutine is not null)
                 {
-                    yield return e.outputCoroutine;
+                    yield return interconnection.outputCoroutine;
                 }
                 else                
                 {

@@ -45,7 +45,7 @@ public class LevelCompleteScreen : SingletonMonoBehaviour<LevelCompleteScreen>
 		{
 			if (Keyboard.current.anyKey.wasPressedThisFrame || Mouse.current.leftButton.wasPressedThisFrame)
 			{
-				SingletonMonoBehaviour<TransitionToMainMenu>.Instance.Transit();
+				TransitionToMainMenu.Instance.Transit();
 				// Cleared right after starting the transition so further input does not start it
 				// again.
 				_readyForMainMenu = false;

@@ -239,11 +239,10 @@ namespace RalraNix
         IEnumerator DoControlsTransition()
         {
             var canvasRectTransform = _Canvas.GetComponent<RectTransform>();
-            var menuGroupTransform = _MenuGroup.GetComponent<RectTransform>();
 
-            var startPosition = menuGroupTransform.anchoredPosition;
+            var startPosition = _MenuGroup.anchoredPosition;
             // Moves up by the full canvas height so the menu leaves the screen entirely.
-            var destination = menuGroupTransform.anchoredPosition + Vector2.up * canvasRectTransform.sizeDelta.y;
+            var destination = _MenuGroup.anchoredPosition + Vector2.up * canvasRectTransform.sizeDelta.y;
             // Duration is one screen height over the speed; for orthographic size 5 and speed 5 it
             // is 10 / 5 = 2 seconds.
             var time = Camera.main.orthographicSize * 2f / _TransitionToPlaySpeed;
@@ -251,11 +250,11 @@ namespace RalraNix
             for (var t = 0f; t < time; t += Time.deltaTime)
             {
                 var progress = easingFunction(0f, 1f, t / time);
-                menuGroupTransform.anchoredPosition = Vector2.Lerp(startPosition, destination, progress);
+                _MenuGroup.anchoredPosition = Vector2.Lerp(startPosition, destination, progress);
                 yield return null;
             }
             // Snap to the end so the last frame's partial progress never leaves it short.
-            menuGroupTransform.anchoredPosition = destination;
+            _MenuGroup.anchoredPosition = destination;
         }
 
         /// <summary>

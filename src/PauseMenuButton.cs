@@ -14,7 +14,7 @@ namespace RalraNix
         {
             // The fade-in is skipped when the debug config skips the shuffle animation, so the
             // button appears at once.
-            if (!SingletonScriptableObject<DebugConfig>.Instance.SkipShuffleAnimation)
+            if (!DebugConfig.Instance.SkipShuffleAnimation)
             {
                 StartCoroutine(AnimationUtils.AnimateAlpha(GetComponent<CanvasGroup>(), 0f, 1f, FadeOutDuration, EasingFunction.Ease.Linear, true));
             }
@@ -24,7 +24,7 @@ namespace RalraNix
         void OnButtonClicked()
         {
             // Shows the scene's single pause menu; a PauseMenuController must exist.
-            SingletonMonoBehaviour<PauseMenuController>.Instance.ShowMenu();
+            PauseMenuController.Instance.ShowMenu();
         }
     }
 

@@ -97,12 +97,12 @@ public class PauseMenuController : SingletonMonoBehaviour<PauseMenuController>
 		
 		// Escape is ignored during the fade to the main menu or after the level is completed, so
 		// the menu cannot reopen over those screens.
-		if (SingletonMonoBehaviour<TransitionToMainMenu>.Instance.InTransition)
+		if (TransitionToMainMenu.Instance.InTransition)
 		{
 			return;
 		}
 		
-		if (SingletonMonoBehaviour<GameController>.Instance.IsCompleted)
+		if (GameController.Instance.IsCompleted)
 		{
 			return;
 		}
@@ -129,7 +129,7 @@ public class PauseMenuController : SingletonMonoBehaviour<PauseMenuController>
 
 	void OnReturnToMainMenuClicked()
 	{
-		SingletonMonoBehaviour<TransitionToMainMenu>.Instance.Transit(); 
+		TransitionToMainMenu.Instance.Transit(); 
 	}
 	
 	void OnQuitClicked()

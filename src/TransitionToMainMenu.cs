@@ -36,7 +36,7 @@ public class TransitionToMainMenu : SingletonMonoBehaviour<TransitionToMainMenu>
 		yield return new WaitForSecondsRealtime(0.1f);
 		// Time is resumed before loading because timeScale persists across scenes; a transition
 		// started from the pause menu would otherwise leave the main menu frozen.
-		SingletonMonoBehaviour<PauseMenuController>.Instance.ResumeTime();
+		PauseMenuController.Instance.ResumeTime();
 		SceneManager.LoadScene(Consts.MainMenuSceneName);
 		InTransition = false;
 	}
