@@ -7,7 +7,7 @@ namespace RalraNix
     /// </summary>
     public abstract class BaseInterconnectionHelper : ScriptableObject
     {
-        protected const string MenuItemRoot = "Rise And Shine/InterconnectionHelpers";
+        protected const string MenuItemRoot = Consts.MenuItemRoot + "/InterconnectionHelpers";
         
         public abstract CardInterconnectionsData.Interconnection ChooseInterconnection(IGameController gameController,
             CardEntity firstCard, CardEntity secondCard);

@@ -22,7 +22,7 @@ namespace RalraNix
             scale.x = Mathf.Cos(rotationY * Mathf.Deg2Rad);
 
             transform.localScale = scale;
-            var position = _Card.transform.position;
+            var position = _Card.position;
             // Keeps the shadow on its own depth while following the card in x and y.
             position.z = transform.position.z;
             transform.position = position;

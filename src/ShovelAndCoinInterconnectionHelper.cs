@@ -7,7 +7,7 @@ namespace RalraNix
     /// Extends shovel digging: one chosen dig of grass ground reveals a coin instead of bare
     /// ground.
     /// </summary>
-    [CreateAssetMenu(menuName = Consts.MenuItemRoot + "/InterconnectionHelpers/CoinInterconnectionHelper")]
+    [CreateAssetMenu(menuName = MenuItemRoot + "/CoinInterconnectionHelper")]
     public class ShovelAndCoinInterconnectionHelper : ShovelInterconnectionHelper
     {
         [SerializeField, Header("Coin Related Logic")] private CardData _GroundWithGrass;
